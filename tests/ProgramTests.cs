@@ -107,7 +107,6 @@ public class ProgramTests : IDisposable
         Assert.True(File.Exists(Path.Combine(videos, "a.MP4")));
         Assert.True(File.Exists(Path.Combine(videos, "QQ.avi")));
         Assert.True(File.Exists(Path.Combine(qqVideos, "qqclip.mkv")));
-        Assert.True(File.Exists(Path.Combine(folder, "notes.txt")));
         Assert.Equal(new[] { Path.Combine(folder, "notes.txt") }, Directory.GetFiles(folder));
     }
 }

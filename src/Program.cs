@@ -140,9 +140,9 @@ public class Program
         }
 
     
-        bool overWrite = true;
-        // With overwrite set, a file of the same name already in the target is replaced. The
-        // delete runs only if the copy did not throw.
+        bool overWrite = false;
+        // A file of the same name already in the target is kept: the copy throws, so the delete
+        // does not run and the source stays too.
         File.Copy(sourceAppPath, destAppPath, overWrite);
         File.Delete(sourceAppPath);
     }

@@ -54,7 +54,7 @@ public class ProgramTests : IDisposable
     }
 
     [Fact]
-    public void BackUpFileCreatesTargetAndReplacesFileOfSameName()
+    public void BackUpFileCreatesTargetAndKeepsFileOfSameName()
     {
         string target = Path.Combine(root, "target");
         File.WriteAllText(Path.Combine(root, "a.mp4"), "first");
@@ -66,10 +66,10 @@ public class ProgramTests : IDisposable
 
         File.WriteAllText(Path.Combine(root, "a.mp4"), "second");
 
-        Program.BackUpFile(root, target, "a.mp4");
+        Assert.Throws<IOException>(() => Program.BackUpFile(root, target, "a.mp4"));
 
-        Assert.False(File.Exists(Path.Combine(root, "a.mp4")));
-        Assert.Equal("second", File.ReadAllText(Path.Combine(target, "a.mp4")));
+        Assert.Equal("second", File.ReadAllText(Path.Combine(root, "a.mp4")));
+        Assert.Equal("first", File.ReadAllText(Path.Combine(target, "a.mp4")));
     }
 
     [Fact]

@@ -68,7 +68,6 @@ public class Program
                 string extensionName =  nextFiles.Extension.ToLower();
                 string[] VideoArray = new string[]{".mp4",".rmvb",".mkv",".mpeg4",".avi",".mov",".wmv"};
                 bool isContains = VideoArray.Contains(extensionName);
-                string ActionPath = @path;
                 string BackPath = @"E:\\视频文件";
                 string BackPath1 = @"E:\\QQ视频文件";
 
@@ -76,11 +75,11 @@ public class Program
                 // video folder.
                 if (isContains && !nextFiles.Name.Contains("qq"))
                 {
-                    BackUpFile(ActionPath, BackPath, nextFiles.Name);
+                    BackUpFile(path, BackPath, nextFiles.Name);
                 }
                 else if(isContains && nextFiles.Name.Contains("qq"))
                 {
-                     BackUpFile(ActionPath,BackPath1, nextFiles.Name);
+                     BackUpFile(path,BackPath1, nextFiles.Name);
                 }
             }
             catch (Exception ee)

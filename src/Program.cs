@@ -55,7 +55,7 @@ public class Program
 
         // GetFiles returns an array up front, so moving files out during the loop does not disturb
         // it.
-        foreach (FileInfo nextFiles in theFolder.GetFiles())
+        foreach (FileInfo nextFile in theFolder.GetFiles())
         {
             try
             {
@@ -63,9 +63,9 @@ public class Program
                 {
                     sw.Write("  ");
                 }
-                sw.WriteLine(nextFiles.Name);
+                sw.WriteLine(nextFile.Name);
 
-                string extensionName =  nextFiles.Extension.ToLower();
+                string extensionName =  nextFile.Extension.ToLower();
                 string[] VideoArray = new string[]{".mp4",".rmvb",".mkv",".mpeg4",".avi",".mov",".wmv"};
                 bool isContains = VideoArray.Contains(extensionName);
                 string BackPath = @"E:\\视频文件";
@@ -73,13 +73,13 @@ public class Program
 
                 // The "qq" test is case-sensitive, so a file named "QQ.mp4" goes to the general
                 // video folder.
-                if (isContains && !nextFiles.Name.Contains("qq"))
+                if (isContains && !nextFile.Name.Contains("qq"))
                 {
-                    BackUpFile(path, BackPath, nextFiles.Name);
+                    BackUpFile(path, BackPath, nextFile.Name);
                 }
-                else if(isContains && nextFiles.Name.Contains("qq"))
+                else if(isContains && nextFile.Name.Contains("qq"))
                 {
-                     BackUpFile(path,BackPath1, nextFiles.Name);
+                     BackUpFile(path,BackPath1, nextFile.Name);
                 }
             }
             catch (Exception ee)

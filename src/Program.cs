@@ -69,7 +69,7 @@ public class Program
                 string[] VideoArray = new string[]{".mp4",".rmvb",".mkv",".mpeg4",".avi",".mov",".wmv"};
                 bool isContains = VideoArray.Contains(extensionName);
                 string BackPath = @"E:\\视频文件";
-                string BackPath1 = @"E:\\QQ视频文件";
+                string QQBackPath = @"E:\\QQ视频文件";
 
                 // The "qq" test is case-sensitive, so a file named "QQ.mp4" goes to the general
                 // video folder.
@@ -79,7 +79,7 @@ public class Program
                 }
                 else if(isContains && nextFile.Name.Contains("qq"))
                 {
-                     BackUpFile(path,BackPath1, nextFile.Name);
+                     BackUpFile(path,QQBackPath, nextFile.Name);
                 }
             }
             catch (Exception ee)
